@@ -523,10 +523,11 @@ namespace calc
 
 					//если это цифра (если первым символом в выражении есть десятичная
 					//точка перед которой нет цифры это ошибка)
-					if(IsTokenNumber(s,i,out j,out rn))
+					if(IsTokenNumber(s,i,out j,out rn) || error!=0)
 					{
 						if(error!=0)
 						{
+							SP_Er_Str=i+j-1;
 							return;
 						}
 						if(OldToken!=OldTokenOp && 
@@ -1318,9 +1319,9 @@ namespace calc
 					{//Если стек пуст
 						return(SetError(Stack_Empty,SP));
 					}//Вычисление процента
-					// The result is b as a percentage of a. Example: proc(50:200) gives 50*100/200
+					// The result is a as a percentage of b. Example: proc(50:200) gives 50*100/200
 					// = 25.
-					r=b*100.0/a;
+					r=a*100.0/b;
 					stack.Push(r);
 					SP++;
 					continue;

@@ -172,8 +172,8 @@ namespace calc
 		/// </summary>
 		private void ResizedSwitchers()
 		{
-			dKW = (float)this.Width / 240;
-			dKH = (float)this.Height / 268;
+			dKW = (float)this.ClientSize.Width / 240;
+			dKH = (float)this.ClientSize.Height / 268;
 			dW = (int)(48*dKW);
 			dH = (int)(26*dKH);
 		}
@@ -189,12 +189,12 @@ namespace calc
 		{
 			ResizedSwitchers();
 			// Page switcher sits at the bottom-left corner, one cell high.
-			sw = new Switcher(4, 0, this.Height - dH, dW, dH, this, "pages", res);
+			sw = new Switcher(4, 0, this.ClientSize.Height - dH, dW, dH, this, "pages", res);
 			sw.Visible = true;
 			this.Controls.Add(sw);
 
 			// The rad_grad switcher takes the bottom-right cell and is given the evaluator p.
-			rg = new RadGradSwitch(this.Width - dW, this.Height - dH, dW, dH, this, "rad_grad", p, res);
+			rg = new RadGradSwitch(this.ClientSize.Width - dW, this.ClientSize.Height - dH, dW, dH, this, "rad_grad", p, res);
 			rg.Visible = true;
 			this.Controls.Add(rg);
 		}
@@ -207,7 +207,7 @@ namespace calc
 		{
 			long IntTime;
 			IntTime = time.ToFileTime();
-			RegistryKey KenKey = Registry.LocalMachine.CreateSubKey("\\SOFTWARE\\CYVEVEX\\KenCalcLight");
+			RegistryKey KenKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\CYVEVEX\\KenCalcLight");
 			KenKey.SetValue("Trial", IntTime);
 
 		}
@@ -223,7 +223,7 @@ namespace calc
 			try {
 				long CurrIntTime;
 				CurrIntTime = currtime.ToFileTime();
-				RegistryKey KenKey = Registry.LocalMachine.CreateSubKey("\\SOFTWARE\\CYVEVEX\\KenCalcLight");
+				RegistryKey KenKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\CYVEVEX\\KenCalcLight");
 				long IntTime = Convert.ToInt64(KenKey.GetValue("Trial", CurrIntTime));
 				time = DateTime.FromFileTime(IntTime);
 			}
@@ -237,7 +237,7 @@ namespace calc
 		{
 			// The options file lives beside the executable, not in a per-user folder.
 			AppDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName).ToString();
-			AppCFG = AppDir + @"\calc.cfg";
+			AppCFG = Path.Combine(AppDir, "calc.cfg");
 		}
 
 		/// <summary>
@@ -258,7 +258,7 @@ namespace calc
 				rSize = 10;
 
 				fincolor = frescolor = Color.Black;
-				bincolor = brescolor = Color.FromArgb(0xD6FFE9);
+				bincolor = brescolor = Color.FromArgb(255, Color.FromArgb(0xD6FFE9));
 			}
 
 			iFont = new Font(iFam, iSize, iSt);
@@ -632,13 +632,13 @@ namespace calc
 				{
 					// Help page is chosen by language: 0 opens the Russian page, 1 the English
 					// one. Other values open nothing.
-					ProcessStartInfo IE = new ProcessStartInfo("IExplore.exe", AppDir + @"\indexr.html");
+					ProcessStartInfo IE = new ProcessStartInfo("IExplore.exe", Path.Combine(AppDir, "indexr.html"));
 					Process.Start(IE);
 					break;
 				}
 				case 1:
 				{
-					ProcessStartInfo IE = new ProcessStartInfo("IExplore.exe", AppDir + @"\indexe.html");
+					ProcessStartInfo IE = new ProcessStartInfo("IExplore.exe", Path.Combine(AppDir, "indexe.html"));
 					Process.Start(IE);
 					break;
 				}
@@ -834,18 +834,18 @@ namespace calc
 			{
 				sw.Width = dW * sw.NButtons;
 				sw.Height = dH;				
-				sw.Location = new Point(0, this.Height - dH);
+				sw.Location = new Point(0, this.ClientSize.Height - dH);
 				sw.Invalidate();
 			}
 			if(rg != null)
 			{
 				rg.Width = dW;
 				rg.Height = dH;				
-				rg.Location = new Point(this.Width - dW, this.Height - dH);
+				rg.Location = new Point(this.ClientSize.Width - dW, this.ClientSize.Height - dH);
 				rg.Invalidate();
 				// The result panel fills the space down to the top of the bottom switcher row,
 				// with a one-pixel gap.
-				panel1.Height = this.Height - rg.Height - 1 - panel1.Location.Y;
+				panel1.Height = this.ClientSize.Height - rg.Height - 1 - panel1.Location.Y;
 				Result_textBox.Height = panel1.Height - 2;
 			}
 			panel1.Location = new Point(0, prom_textBox.Location.Y + prom_textBox.Height + 2);
@@ -1312,7 +1312,7 @@ namespace calc
 						   prom_textBox.Text = "";
 						   p.Eval(Input_textBox.Text);
 						   Calc_Output(Input_textBox.Text);
-						   while(!p.Program_End)
+						   while(!(p.Program_End || p.error != 0))
 						   {
 							   p.Continue();
 							   Calc_Output(Input_textBox.Text);
