@@ -1054,7 +1054,7 @@ namespace calc
 			// 
 			// panel1
 			// 
-			this.panel1.Anchor = System.Windows.Forms.AnchorStyles.None;
+			this.panel1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
 			this.panel1.BackColor = System.Drawing.Color.White;
 			this.panel1.Controls.Add(this.Result_textBox);
 			this.panel1.Location = new System.Drawing.Point(0, 108);

@@ -86,8 +86,8 @@ namespace calc.Tests
 				Assert.Equal(new Rectangle(0, 484, 384, 52), c.Field<Switcher>("sw").Bounds);
 				Assert.Equal(new Rectangle(384, 484, 96, 52), c.Field<RadGradSwitch>("rg").Bounds);
 				Assert.Equal(new Size(96, 52), c.Field<RadGradSwitch>("rg").button.Size);
-				Assert.Equal(480, c.Field<Panel>("panel1").Width);
-				Assert.Equal(96, c.Field<ImageButton[]>("buttons")[0].Width);
+				Assert.Equal(new Rectangle(0, 108, 480, 375), c.Field<Panel>("panel1").Bounds);
+				Assert.Equal(new Size(96, 75), c.Field<ImageButton[]>("buttons")[0].Size);
 			}
 		}
 
