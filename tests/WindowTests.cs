@@ -91,6 +91,56 @@ namespace calc.Tests
 			}
 		}
 
+		/// <summary>Types the name into the file dialog's name box, which shows the program's default.</summary>
+		static void TypeFileName(Control dialog, string name)
+		{
+			foreach (Control box in dialog.Controls)
+			{
+				if (box.Text == "Project 1")
+				{
+					box.Text = name;
+				}
+				TypeFileName(box, name);
+			}
+		}
+
+		[Fact]
+		public void ProgramIsSavedClearedAndLoadedAgain()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "calc-programs");
+			string file = Path.Combine(dir, "Project 1.clc");
+			Directory.CreateDirectory(dir);
+			File.Delete(file);
+			try
+			{
+				using (Calculator c = new Calculator())
+				{
+					c.Field<FileDialog>("saveFileDialog1").InitialDirectory = dir;
+					c.Field<FileDialog>("openFileDialog1").InitialDirectory = dir;
+					c.Input.Text = "a=2;\r\na*3;";
+					Calculator.Answer<Form>(delegate(Form f)
+					{
+						((IButtonControl)f.AcceptButton).PerformClick();
+					});
+					c.Menu("menuItemSaveToFile");
+					Assert.True(File.Exists(file));
+					c.Menu("menuItemNew");
+					Assert.Equal("", c.Input.Text);
+					Calculator.Answer<Form>(delegate(Form f)
+					{
+						TypeFileName(f, "Project 1.clc");
+						((IButtonControl)f.AcceptButton).PerformClick();
+					});
+					c.Menu("menuItemLoadFromFile");
+					Assert.Equal("a=2;\r\na*3;", c.Input.Text);
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
 		[Fact]
 		public void ContextMenuCutsCopiesPastesAndCancels()
 		{
