@@ -24,11 +24,6 @@ namespace calc.Tests
 			typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(Form, value);
 		}
 
-		public object Call(string method, params object[] args)
-		{
-			return typeof(MainForm).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, args);
-		}
-
 		public TextBox Input { get { return Field<TextBox>("Input_textBox"); } }
 		public string Results { get { return Field<TextBox>("Result_textBox").Text; } }
 		public string Intermediate { get { return Field<TextBox>("prom_textBox").Text; } }
