@@ -320,14 +320,14 @@ namespace calc
 						break;
 					}
 				}
+				_j=i-_i;
 				try
 				{	
 					c=_s[i];//Попробовать остальные.
 				}
 				catch(IndexOutOfRangeException)
 				{
-					error=Error_Trans;
-					return ret;
+					c=0;//Имя в конце строки.
 				}
 				//Если есть скобка, то это не переменная.
 				if(c==Comma)
@@ -375,8 +375,7 @@ namespace calc
 			}
 			catch(IndexOutOfRangeException)
 			{
-				error=Error_Trans;
-				return ret;
+				c=0;//Имя в конце строки: скобки нет.
 			}
 			
 			// A name counts as a function only when it is followed directly by the Comma character
@@ -749,11 +748,9 @@ namespace calc
 							// assignment ("a=") from a load.
 							c=s[i+1];//Проверка приставки после переменной.
 						}
-						catch(InvalidOperationException)
+						catch(IndexOutOfRangeException)
 						{
-							error=Variable_Error;
-							SP_Er_Str=i;
-							return;
+							c=0;//Переменная в конце строки: загрузка.
 						}
 						if(c==(uint)'=')
 						{
@@ -1170,7 +1167,8 @@ namespace calc
 				}
 				else//операторы
 				{
-					bool b4=true;
+					//Префиксные (унарный знак, функция, '=') ничего не выталкивают: левого операнда у них нет.
+					bool b4=(c<=Div || c==Pow);
 					while(b4)
 					{
 						try
@@ -1206,7 +1204,7 @@ namespace calc
 				}
 			}//for
 			
-			//оператор компиляции закончен. Очистить
+			//оператор компиляции закончен. Выдать
 			//оставшиеся значения стека.
 			bool b5=true;
 			while(b5)
@@ -1214,6 +1212,7 @@ namespace calc
 				try
 				{
 					e=StackOp.Pop();
+					Prog[SP_Compile++]=e;
 				}
 				catch(InvalidOperationException)
 				{

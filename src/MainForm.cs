@@ -392,9 +392,10 @@ namespace calc
 		
 			if(DialogResult.OK == openFileDialog1.ShowDialog())
 			{
+				FileStream fsr = null;
 				try
 				{
-					FileStream fsr = new FileStream(openFileDialog1.FileName, FileMode.Open, FileAccess.Read);
+					fsr = new FileStream(openFileDialog1.FileName, FileMode.Open, FileAccess.Read);
 					BinaryReader br = new BinaryReader(fsr);
 					br.BaseStream.Position = 0;
 					// A program file holds a single BinaryWriter string, length-prefixed and
@@ -406,6 +407,7 @@ namespace calc
 				}
 				catch (IOException)
 				{
+					if(fsr != null) fsr.Close();
 					MessageBox.Show(LangText[language, 29], LangText[language, 30], MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				}
 			}
@@ -456,9 +458,10 @@ namespace calc
 		/// </summary>
 		Boolean LoadOptions(String fname)
 		{
+			FileStream fsr = null;
 			try 
 			{
-				FileStream fsr = new FileStream(fname, FileMode.Open, FileAccess.Read);
+				fsr = new FileStream(fname, FileMode.Open, FileAccess.Read);
 				BinaryReader br = new BinaryReader(fsr);
 				br.BaseStream.Position = 0;
 
@@ -481,6 +484,7 @@ namespace calc
 			}
 			catch (IOException)
 			{
+				if(fsr != null) fsr.Close();
 				return false;
 			}
 		}

@@ -26,6 +26,11 @@ namespace calc.Tests
 				Assert.Equal("a=2 = 2\r\nb=a*3 = 6\r\n{b;a}b+a = 8\r\nM=5 = 5\r\nM*2 = 10\r\n", c.Results);
 				Assert.Equal("M*2 = 10", c.Intermediate);
 				Assert.Equal("a=2;\r\nb=a*3;{b;a}b+a;M=5;M*2;", c.Input.Text);
+
+				// An unterminated tail that ends in a name is listed as it stands.
+				c.Input.Text = "a=2;a";
+				c.Menu("menuItemCalculate");
+				Assert.Equal("a=2 = 2\r\na", c.Results);
 			}
 		}
 
@@ -33,6 +38,7 @@ namespace calc.Tests
 		[InlineData("2+3*4-10/4", "11.5")]
 		[InlineData("2-3-4", "-5")]
 		[InlineData("-2^2", "-4")]
+		[InlineData("2^sqrt(16)", "16")]
 		[InlineData("-3*(+2)", "-6")]
 		[InlineData("(2+3)*((4-1)*2)", "30")]
 		[InlineData("1.5e2+2.5E-1", "150.25")]
@@ -90,6 +96,15 @@ namespace calc.Tests
 				Assert.Equal(shown + "\r\n" + message + "\r\n", c.Results);
 				Assert.Equal(message, c.Intermediate);
 			}
+		}
+
+		[Fact]
+		public void StatementWithoutSemicolonStillAssigns()
+		{
+			CalcOPN p = new CalcOPN();
+			p.Eval("a=2+3");
+			Assert.Equal(0u, p.error);
+			Assert.Equal(5, p.Reg[p.Var_Index[0]]);
 		}
 
 		[Fact]
