@@ -330,7 +330,7 @@ namespace calc
 					c=0;//Имя в конце строки.
 				}
 				//Если есть скобка, то это не переменная.
-				if(c==Comma)
+				if(c=='(')
 				{
 					return ret;
 				}
@@ -378,9 +378,9 @@ namespace calc
 				c=0;//Имя в конце строки: скобки нет.
 			}
 			
-			// A name counts as a function only when it is followed directly by the Comma character
-			// code. The variable check uses the same test to reject names that are followed by it.
-			if(c!=Comma)
+			// A name counts as a function only when it is followed directly by '('. The variable
+			// check uses the same test to reject names that are followed by it.
+			if(c!='(')
 			{
 				return ret;
 			}
