@@ -284,8 +284,8 @@ namespace calc
 		private bool IsTokenLetter(uint c)
 		{
 			bool ret=false;
-			if((c>=(uint)'a'    && c<=(uint)'z')    ||  //английские буквы.
-				(c>=(uint)'а'   && c<=(uint)'я'))	    //русские буквы.
+			if((c>='a'    && c<='z')    ||  //английские буквы.
+				(c>='а'   && c<='я'))	    //русские буквы.
 			{
 				ret=true;
 			}
@@ -311,11 +311,10 @@ namespace calc
 				for(i=_i+1;i<End;i++)
 				{
 					c=_s[i];
-					_j=i-_i;
 					//Пока цифры, английские или русские буквы.
 					//Только то, что не входит в русские и английские буквы 
 					//и цифры. Выходим из цикла.
-					if(!((c>=(uint)'0' && c<=(uint)'9') || IsTokenLetter(c)))
+					if(!((c>='0' && c<='9') || IsTokenLetter(c)))
 					{
 						break;
 					}
@@ -352,7 +351,7 @@ namespace calc
 			_sf="";
 			_j=0;
 			c=_s[_i];
-			if(!(c>=(uint)'a'  && c<=(uint)'z'))
+			if(!(c>='a'  && c<='z'))
 			{
 				return ret;
 			}
@@ -364,7 +363,7 @@ namespace calc
 				//Пока цифры или английские буквы.
 				//Только то, что не входит в английские буквы 
 				//и цифры. Выходим из цикла.
-				if((c<(uint)'0'  ||  c>(uint)'9')  &&  (c<(uint)'a'  || c>(uint)'z'))
+				if((c<'0'  ||  c>'9')  &&  (c<'a'  || c>'z'))
 				{
 					break;
 				}
@@ -401,7 +400,7 @@ namespace calc
 			_rn=0;
 			_j=0;
 			c=_s[_i];
-			if(c<(uint)'0'  || c>(uint)'9')
+			if(c<'0'  || c>'9')
 			{
 				return ret;
 			}
@@ -412,14 +411,14 @@ namespace calc
 				//Пока цифры или десятичный сепаратор (или точка).
 				//Только то, что не входит в число. Выходим из цикла.
 				//Поддерживается форма +1,2e+12 например!
-				if((c<(uint)'0'  ||  c>(uint)'9')  &&  
+				if((c<'0'  ||  c>'9')  &&  
 					(c!=NumberFormatInfo.CurrentInfo.NumberDecimalSeparator[0])
-					&& c!=(uint)'e')
+					&& c!='e')
 				{
 					break;
 				}
 				//Если вдруг дошли до порядка.
-				if(c==(uint)'e')
+				if(c=='e')
 				{
 					try
 					{	
@@ -460,11 +459,11 @@ namespace calc
 		{
 			try
 			{
-				Var			= new string[(int)RegN];
-				Var_Index	= new uint[(int)RegN];
-				Token		= new uint[(int)ProgN];
-				Reg			= new double[(int)RegN];
-				Prog		= new uint[(int)ProgN];
+				Var			= new string[RegN];
+				Var_Index	= new uint[RegN];
+				Token		= new uint[ProgN];
+				Reg			= new double[RegN];
+				Prog		= new uint[ProgN];
 			}
 			catch
 			{
@@ -752,7 +751,7 @@ namespace calc
 						{
 							c=0;//Переменная в конце строки: загрузка.
 						}
-						if(c==(uint)'=')
+						if(c=='=')
 						{
 							//Занесение имени и регистра переменной.
 							//Если есть такая переменная, то замена ей регистра.
@@ -1228,8 +1227,7 @@ namespace calc
         /// </summary>
 		public double RadianToGradus(double f)
 		{
-			double n=f*180.0/Math.PI;
-			return n;
+			return f*180.0/Math.PI;
 		}
 
         /// <summary>
@@ -1237,8 +1235,7 @@ namespace calc
         /// </summary>
 		public double GradusToRadian(double f)
 		{
-			double n=f*Math.PI/180.0;
-			return n;
+			return f*Math.PI/180.0;
 		}
 
 		public double ConvertAngles(double f)
@@ -1685,8 +1682,7 @@ namespace calc
 							}
 							case Sin:
 							{//Синус
-								double SinA=Math.Sin(ConvertAngles(a));
-								stack.Push(SinA);
+								stack.Push(Math.Sin(ConvertAngles(a)));
 								break;
 							}
 							case Cos:

@@ -236,7 +236,7 @@ namespace calc
 		private void GetCurrentDir()
 		{
 			// The options file lives beside the executable, not in a per-user folder.
-			AppDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName).ToString();
+			AppDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
 			AppCFG = Path.Combine(AppDir, "calc.cfg");
 		}
 
